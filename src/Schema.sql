@@ -1,0 +1,5 @@
+CREATE TABLE Contacts (ContactID INTEGER PRIMARY KEY, Name nvarchar, ContactPerson nvarchar, Mobile nvarchar, Phone nvarchar, Fax nvarchar, Email nvarchar, Website nvarchar, Street nvarchar, City nvarchar, Country nvarchar, State nvarchar, PostalCode nvarchar, ContactType nvarchar);
+CREATE TABLE PurchaseOrder (PurchaseOrderID INTEGER PRIMARY KEY, VendorID int, OrderNumber nvarchar, IssueDate datetime, RecieveDate datetime, ExpectedRecieveDate datetime, BillingAddress nvarchar, ShippingAddress nvarchar, OrderStatus nvarchar, PaymentMethod nvarchar, TaxName nvarchar, TaxRate float, AmountPaid money);
+CREATE TABLE SaleOrder (SaleOrderID INTEGER PRIMARY KEY, SalerID int, OrderNumber nvarchar, IssueDate datetime, RecieveDate datetime, ExpectedRecieveDate datetime, BillingAddress nvarchar, ShippingAddress nvarchar, OrderStatus nvarchar, PaymentMethod nvarchar, TaxName nvarchar, TaxRate float, AmountPaid money, Freight money, ShipperID int);
+CREATE TABLE OrderQuantity (OrderNumber nvarchar, ProductID int, Quantity int, UnitPrice float, OrderType nvarchar);
+CREATE TABLE InventoryProducts (ProductID INTEGER PRIMARY KEY, ProductName nvarchar, Stock float);
