@@ -65,7 +65,7 @@ namespace ZalvoDor.App_Code
                 }
                 else
                 {
-                    sqlCmd.CommandText = "insert into SaleOrder (SalerID,OrderNumber,IssueDate,RecieveDate,ExpectedRecieveDate,BillingAddress,ShippingAddress,OrderStatus,PaymentMethod,TaxName,TaxRate,AmountPaid,Freight,ShipperID) values(@SalerId,@OrderNumber,@IssueDate,@ReceiveDate,@ExpectedDate,@BillingAddress,@ShippingAddress,'Open',@PaymentMethod,@TaxName,@TaxRate,@AmountPaid,@Freight,@ShipperID)";
+                    sqlCmd.CommandText = "insert into SaleOrder (SalerID,OrderNumber,IssueDate,RecieveDate,ExpectedRecieveDate,BillingAddress,ShippingAddress,OrderStatus,PaymentMethod,TaxName,TaxRate,AmountPaid,Freight,ShipperID) values(@SalerId,@OrderNumber,@IssueDate,@ReceiveDate,@ExpectedDate,@BillingAddress,@ShippingAddress,'Received',@PaymentMethod,@TaxName,@TaxRate,@AmountPaid,@Freight,@ShipperID)";
                     sqlCmd.Parameters.Add("@ReceiveDate", SqlDbType.DateTime).Value = ReceiveDate;
 
                 }
