@@ -164,11 +164,9 @@ namespace ZalvoDor.App_Code
             SqlCeCommand SCmd = SCon.CreateCommand();
             SCmd.CommandText = "select Name from Contacts where ContactID=" + ContactID;
             SqlCeDataReader reader = SCmd.ExecuteReader();
-            // Read's return value is not checked, so when no row has this ContactID the indexer on
-            // the next line throws instead of yielding an empty name. Only the first matching row
-            // is used.
-            reader.Read();
-            string ContactName = reader["Name"].ToString();
+            // When no row has this ContactID the name is empty. Only the first matching row is
+            // used.
+            string ContactName = reader.Read() ? reader["Name"].ToString() : string.Empty;
             SCon.Close();
             return ContactName;
 

@@ -218,6 +218,26 @@ namespace ZalvoDor.App_Code
         /// </summary>
         internal static int UpdataData(DataGridView dataGridView1, int vendorid, string EditOrderNumber, DateTime IssueDate, DateTime ReceiveDate, DateTime ExpectRecieveDate, string billto, string shippingto, string PaymentMethod, String TaxName, decimal TaxRate, string AmountPaid)
         {
+            // read every grid row before anything is written, so an empty or unreadable cell
+            // throws while the order still has its stored lines
+            foreach (DataGridViewRow row in dataGridView1.Rows)
+            {
+                Convert.ToInt32(row.Cells["EditProductID"].Value.ToString());
+                Convert.ToDecimal(row.Cells[2].Value.ToString());
+                Convert.ToDecimal(row.Cells[4].Value.ToString());
+            }
+
+            // an order already received has added its stored lines to stock: take them off
+            // again, so that receiving it now adds only the grid's quantities
+            if (ReceiveDate != new DateTime(1977, 03, 03) && GetOrderByOrderNumber(EditOrderNumber).Select("OrderStatus = 'Received'").Length > 0)
+            {
+                foreach (DataRow line in GetOrderQuantityByOrderNumber(EditOrderNumber).Rows)
+                {
+                    int productId = Convert.ToInt32(line["ProductID"]);
+                    InventoryProducts.UpdateStock(productId, Convert.ToDecimal(InventoryProducts.GetStock(productId)) - Convert.ToDecimal(line["Quantity"]));
+                }
+            }
+
             // get value of connection string from config
             String ConnectionString = ConfigurationManager.ConnectionStrings["con"].ToString();
             // create connection with SQL Server Database
@@ -330,8 +350,8 @@ namespace ZalvoDor.App_Code
             conn.Open();
             // Deleting the order's existing lines before re-inserting the grid rows keeps the
             // lines from being duplicated. Each step runs on its own connection with no
-            // transaction, so an exception after this delete leaves the order with only the lines
-            // written so far.
+            // transaction; the grid rows were read at the start, so they no longer fail after
+            // this delete.
             SqlCeCommand cmdDel = conn.CreateCommand();
             cmdDel.CommandText = "delete from OrderQuantity where OrderNumber=@OrderNumber";
             cmdDel.Parameters.Add("@OrderNumber", SqlDbType.NVarChar).Value = EditOrderNumber ?? String.Empty;
@@ -367,8 +387,9 @@ namespace ZalvoDor.App_Code
                     // get current stock
                     Decimal CurrentStock = Convert.ToDecimal(InventoryProducts.GetStock(productId));
 
-                    // Adds the row's full quantity to the stored stock each time a received order
-                    // is saved; for example, a stock of 10 and a row quantity of 5 gives 15.
+                    // Adds the row's full quantity to the stored stock, from which the order's
+                    // earlier lines were taken off above; for example, a stock of 10 and a row
+                    // quantity of 5 gives 15.
                     Decimal NewStock = CurrentStock + Quantity;
 
                     InventoryProducts.UpdateStock(productId, NewStock);
@@ -626,9 +647,8 @@ namespace ZalvoDor.App_Code
 
             // get first row
             sdr.Read();
-            // SUM over no rows yields NULL, and converting DBNull to decimal throws. An order with
-            // no lines therefore raises an exception here rather than returning zero.
-            decimal SubTotal = Convert.ToDecimal(sdr[0]);
+            // SUM over no rows yields NULL, so an order with no lines has a subtotal of zero.
+            decimal SubTotal = sdr[0] == DBNull.Value ? 0 : Convert.ToDecimal(sdr[0]);
             
             // close the connection
             conn.Close();

@@ -146,6 +146,24 @@ namespace ZalvoDor.App_Code
         }
         internal static int UpdataData(DataGridView dataGridView1, int salerid, string EditOrderNumber, DateTime IssueDate, DateTime ReceiveDate, DateTime ExpectRecieveDate, string billto, string shippingto, string PaymentMethod, string TaxName, decimal TaxRate, string AmountPaid, decimal Freight)
         {
+            // Every grid row is read before anything is written, so an empty or unreadable cell
+            // throws while the order still has its stored lines.
+            foreach (DataGridViewRow row in dataGridView1.Rows)
+            {
+                Convert.ToInt32(row.Cells["EditProductID"].Value.ToString());
+                Convert.ToDecimal(row.Cells[2].Value.ToString());
+                Convert.ToDecimal(row.Cells[4].Value.ToString());
+            }
+            // An order already received has taken its stored lines off stock. They are given
+            // back first, so that delivering it now takes off only the grid's quantities.
+            if (ReceiveDate != new DateTime(1977, 3, 3) && GetOrderByOrderNumber(EditOrderNumber).Select("OrderStatus = 'Received'").Length > 0)
+            {
+                foreach (DataRow line in GetOrderQuantityByOrderNumber(EditOrderNumber).Rows)
+                {
+                    int productid = Convert.ToInt32(line["ProductID"]);
+                    InventoryProducts.UpdateStock(productid, Convert.ToDecimal(InventoryProducts.GetStock(productid)) + Convert.ToDecimal(line["Quantity"]));
+                }
+            }
             string sqlText;
             sqlText = ConfigurationManager.ConnectionStrings["con"].ToString();
             SqlCeConnection sqlCon = new SqlCeConnection();
@@ -200,7 +218,8 @@ namespace ZalvoDor.App_Code
             SqlCeCommand sqlCmd1 = sqlCon.CreateCommand();
             // The order's lines are replaced rather than merged. Every stored line is deleted
             // first, and each grid row is then inserted again. The grid must therefore hold the
-            // complete line set, or the missing lines are lost.
+            // complete line set, or the missing lines are lost. Its rows were read at the start,
+            // so they do not fail after this delete.
             sqlCmd1.CommandText = "delete from OrderQuantity where OrderNumber=@OrderNumber";
             sqlCmd1.Parameters.AddWithValue("@OrderNumber", EditOrderNumber);
             sqlCmd1.ExecuteNonQuery();
@@ -221,7 +240,8 @@ namespace ZalvoDor.App_Code
                 decimal qty = Convert.ToDecimal(row.Cells[2].Value);
                 // Stock is lowered only when a real receive date was given. The new stock is the
                 // current stock minus the line quantity. For example, a stock of 50 and a quantity
-                // of 8 gives 42. Nothing here stops the result from going below zero.
+                // of 8 gives 42, the order's earlier lines having been given back above. Nothing
+                // here stops the result from going below zero.
                 if (ReceiveDate != new DateTime(1977, 3, 3))
                 {
                     decimal stock = Convert.ToDecimal(InventoryProducts.GetStock(productid));
@@ -370,13 +390,12 @@ namespace ZalvoDor.App_Code
         {
             SqlCeConnection con = new SqlCeConnection(ConfigurationManager.ConnectionStrings["con"].ConnectionString);
             con.Open();
-            // SUM returns NULL when the order has no lines, and Convert.ToDecimal of DBNull
-            // throws. An order needs at least one line here.
+            // SUM returns NULL when the order has no lines, which gives a subtotal of zero.
             SqlCeCommand cmd = new SqlCeCommand("SELECT SUM(Quantity * UnitPrice) AS Expr1 FROM OrderQuantity WHERE(OrderNumber = @OrderNumber)", con);
             cmd.Parameters.AddWithValue("@OrderNumber", OrderNumber);
             SqlCeDataReader idr = cmd.ExecuteReader();
             idr.Read();
-            decimal total = Convert.ToDecimal(idr[0]);
+            decimal total = idr[0] == DBNull.Value ? 0 : Convert.ToDecimal(idr[0]);
             con.Close();
             return total;
         }

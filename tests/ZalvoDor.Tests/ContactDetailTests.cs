@@ -39,9 +39,7 @@ namespace ZalvoDor.Tests
             Assert.Equal("Bolt", ContactDetail.GetContactNameByContactID(2));
             Assert.Single(ContactDetail.GetContactDetailByContactID(2).Rows);
             Assert.Empty(ContactDetail.GetContactDetailByContactID(9).Rows);
-            // An unknown id throws from the name lookup, and the next call still reaches the database.
-            Assert.ThrowsAny<Exception>(() => ContactDetail.GetContactNameByContactID(9));
-            Assert.Equal(1, ContactDetail.AddNewContact("Cart", null, null, null, null, null, null, null, null, null, null, null, "Shipper"));
+            Assert.Equal("", ContactDetail.GetContactNameByContactID(9));
         }
 
         [Fact]

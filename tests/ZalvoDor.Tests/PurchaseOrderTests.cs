@@ -86,6 +86,22 @@ namespace ZalvoDor.Tests
             Assert.Equal(2, Convert.ToInt32(line["ProductID"]));
             Assert.Equal(10m, Stock(1));
             Assert.Equal(23m, Stock(2));
+
+            // A row with an empty cell throws before the stored lines are touched.
+            Assert.ThrowsAny<Exception>(() => Update(Grid(2, null, 4m), Received));
+            Assert.Single(PurchaseOrder.GetOrderQuantityByOrderNumber("PO10000").Rows);
+            // Receiving again takes the stored lines off stock before the grid's are added.
+            Update(Grid(2, 1, 4m), Received);
+            Assert.Equal(21m, Stock(2));
+            // With every line removed the subtotal counts as zero.
+            Update(Grid(), Received);
+            Assert.Equal(20m, Stock(2));
+            Assert.Equal(-50m, PurchaseOrder.GetBalanceByOrderNumber("PO10000"));
+        }
+
+        private static int Update(DataGridView grid, DateTime receiveDate)
+        {
+            return PurchaseOrder.UpdataData(grid, 1, "PO10000", new DateTime(2026, 2, 1), receiveDate, new DateTime(2026, 2, 9), "Bill St", "Ship St", "Cash", "VAT", 5, "50");
         }
 
         [Fact]

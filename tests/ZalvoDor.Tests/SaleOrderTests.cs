@@ -90,6 +90,22 @@ namespace ZalvoDor.Tests
             Assert.Equal(2, Convert.ToInt32(line["ProductID"]));
             Assert.Equal(50m, Stock(1));
             Assert.Equal(15m, Stock(2));
+
+            // A row with an empty cell throws before the stored lines are touched.
+            Assert.ThrowsAny<Exception>(() => Update(Grid(2, null, 4m), Delivered));
+            Assert.Single(SaleOrder.GetOrderQuantityByOrderNumber("SO10000").Rows);
+            // Delivering again gives the stored lines back to stock before the grid's are taken off.
+            Update(Grid(2, 1, 4m), Delivered);
+            Assert.Equal(19m, Stock(2));
+            // With every line removed the subtotal counts as zero.
+            Update(Grid(), Delivered);
+            Assert.Equal(20m, Stock(2));
+            Assert.Equal(-40m, SaleOrder.GetBalanceByOrderNumber("SO10000"));
+        }
+
+        private static int Update(DataGridView grid, DateTime receiveDate)
+        {
+            return SaleOrder.UpdataData(grid, 1, "SO10000", new DateTime(2026, 3, 1), receiveDate, new DateTime(2026, 3, 9), "Bill St", "Ship St", "Card", "VAT", 5, "50", 10);
         }
 
         [Fact]
