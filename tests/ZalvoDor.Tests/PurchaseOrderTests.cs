@@ -24,6 +24,11 @@ namespace ZalvoDor.Tests
             return PurchaseOrder.SaveNewOrder(grid, 1, orderNo, new DateTime(2026, 2, 1), receiveDate, new DateTime(2026, 2, 9), "Bill St", "Ship St", "Cash", "VAT", 5, "50");
         }
 
+        private static int Update(DataGridView grid, DateTime receiveDate)
+        {
+            return PurchaseOrder.UpdataData(grid, 1, "PO10000", new DateTime(2026, 2, 1), receiveDate, new DateTime(2026, 2, 9), "Bill St", "Ship St", "Cash", "VAT", 5, "50");
+        }
+
         private static decimal Stock(int productId)
         {
             return Convert.ToDecimal(InventoryProducts.GetStock(productId));
@@ -76,11 +81,11 @@ namespace ZalvoDor.Tests
         {
             Save(Grid(1, 5, 2m), "PO10000", NotReceived);
 
-            PurchaseOrder.UpdataData(Grid(2, 3, 4m), 1, "PO10000", new DateTime(2026, 2, 1), NotReceived, new DateTime(2026, 2, 9), "Bill St", "Ship St", "Cash", "VAT", 5, "50");
+            Update(Grid(2, 3, 4m), NotReceived);
             Assert.Equal("Open", PurchaseOrder.GetOrderByOrderNumber("PO10000").Rows[0]["OrderStatus"]);
             Assert.Equal(20m, Stock(2));
 
-            Assert.Equal(1, PurchaseOrder.UpdataData(Grid(2, 3, 4m), 1, "PO10000", new DateTime(2026, 2, 1), Received, new DateTime(2026, 2, 9), "Bill St", "Ship St", "Cash", "VAT", 5, "50"));
+            Assert.Equal(1, Update(Grid(2, 3, 4m), Received));
             Assert.Equal("Received", PurchaseOrder.GetOrderByOrderNumber("PO10000").Rows[0]["OrderStatus"]);
             DataRow line = PurchaseOrder.GetOrderQuantityByOrderNumber("PO10000").Rows.Cast<DataRow>().Single();
             Assert.Equal(2, Convert.ToInt32(line["ProductID"]));
@@ -97,11 +102,6 @@ namespace ZalvoDor.Tests
             Update(Grid(), Received);
             Assert.Equal(20m, Stock(2));
             Assert.Equal(-50m, PurchaseOrder.GetBalanceByOrderNumber("PO10000"));
-        }
-
-        private static int Update(DataGridView grid, DateTime receiveDate)
-        {
-            return PurchaseOrder.UpdataData(grid, 1, "PO10000", new DateTime(2026, 2, 1), receiveDate, new DateTime(2026, 2, 9), "Bill St", "Ship St", "Cash", "VAT", 5, "50");
         }
 
         [Fact]

@@ -25,6 +25,11 @@ namespace ZalvoDor.Tests
             return SaleOrder.SaveNewOrder(grid, 1, orderNo, new DateTime(2026, 3, 1), receiveDate, new DateTime(2026, 3, 9), "Bill St", "Ship St", "Card", "VAT", 5, amountPaid, 10, 2);
         }
 
+        private static int Update(DataGridView grid, DateTime receiveDate)
+        {
+            return SaleOrder.UpdataData(grid, 1, "SO10000", new DateTime(2026, 3, 1), receiveDate, new DateTime(2026, 3, 9), "Bill St", "Ship St", "Card", "VAT", 5, "50", 10);
+        }
+
         private static decimal Stock(int productId)
         {
             return Convert.ToDecimal(InventoryProducts.GetStock(productId));
@@ -80,11 +85,11 @@ namespace ZalvoDor.Tests
         {
             Save(Grid(1, 8, 2m), "SO10000", NotDelivered);
 
-            SaleOrder.UpdataData(Grid(2, 5, 4m), 1, "SO10000", new DateTime(2026, 3, 1), NotDelivered, new DateTime(2026, 3, 9), "Bill St", "Ship St", "Card", "VAT", 5, "50", 10);
+            Update(Grid(2, 5, 4m), NotDelivered);
             Assert.Equal("Open", SaleOrder.GetOrderByOrderNumber("SO10000").Rows[0]["OrderStatus"]);
             Assert.Equal(20m, Stock(2));
 
-            Assert.Equal(1, SaleOrder.UpdataData(Grid(2, 5, 4m), 1, "SO10000", new DateTime(2026, 3, 1), Delivered, new DateTime(2026, 3, 9), "Bill St", "Ship St", "Card", "VAT", 5, "50", 10));
+            Assert.Equal(1, Update(Grid(2, 5, 4m), Delivered));
             Assert.Equal("Received", SaleOrder.GetOrderByOrderNumber("SO10000").Rows[0]["OrderStatus"]);
             DataRow line = SaleOrder.GetOrderQuantityByOrderNumber("SO10000").Rows.Cast<DataRow>().Single();
             Assert.Equal(2, Convert.ToInt32(line["ProductID"]));
@@ -101,11 +106,6 @@ namespace ZalvoDor.Tests
             Update(Grid(), Delivered);
             Assert.Equal(20m, Stock(2));
             Assert.Equal(-40m, SaleOrder.GetBalanceByOrderNumber("SO10000"));
-        }
-
-        private static int Update(DataGridView grid, DateTime receiveDate)
-        {
-            return SaleOrder.UpdataData(grid, 1, "SO10000", new DateTime(2026, 3, 1), receiveDate, new DateTime(2026, 3, 9), "Bill St", "Ship St", "Card", "VAT", 5, "50", 10);
         }
 
         [Fact]
