@@ -11,14 +11,14 @@ namespace ZalvoDor.App_Code
     {
         internal static string GetLastOrderNumber()
         {
-            int OrderNumber = 0;
-            string sqlText;
+            int LastOrderID = 0;
+            string connectionString;
            
             // The connection string named "con" must be present in the application config, or this
             // lookup throws.
-            sqlText = ConfigurationManager.ConnectionStrings["con"].ToString();
+            connectionString = ConfigurationManager.ConnectionStrings["con"].ToString();
             SqlCeConnection sqlCon = new SqlCeConnection();
-            sqlCon.ConnectionString = sqlText;
+            sqlCon.ConnectionString = connectionString;
             sqlCon.Open();
             SqlCeCommand sqlCmd = sqlCon.CreateCommand();
             // Only the first row of the descending order is read, which is the row with the
@@ -27,18 +27,18 @@ namespace ZalvoDor.App_Code
             SqlCeDataReader idr = sqlCmd.ExecuteReader();
             if (idr.Read())
             {
-                OrderNumber = Convert.ToInt32(idr["SaleOrderID"]);
+                LastOrderID = Convert.ToInt32(idr["SaleOrderID"]);
             }
             else
             {
-                OrderNumber = 0;
+                LastOrderID = 0;
             }
             sqlCon.Close();
             // The next number is 10000 plus the highest SaleOrderID, with "SO" in front. For
             // example, a top ID of 42 gives "SO10042", and an empty table gives "SO10000". It is
             // worked out from the current top ID, so the caller gets a preview of a number, not a
             // reserved one.
-            return "SO" + Convert.ToString(10000 + OrderNumber);
+            return "SO" + Convert.ToString(10000 + LastOrderID);
         }
 
         internal static int SaveNewOrder(DataGridView dataGridView1, int salerid, string orderNo, DateTime IssueDate, DateTime ReceiveDate, DateTime ExpectRecieveDate, string billto, string shippingto, string PaymentMethod, string TaxName, decimal TaxRate, string AmountPaid, decimal Freight, int ShipperID)
@@ -48,10 +48,10 @@ namespace ZalvoDor.App_Code
             // without lines.
             if (dataGridView1.Rows.Count > 0) //If data grid is not blank
             {
-                string sqlText;
-                sqlText = ConfigurationManager.ConnectionStrings["con"].ToString();
+                string connectionString;
+                connectionString = ConfigurationManager.ConnectionStrings["con"].ToString();
                 SqlCeConnection sqlCon = new SqlCeConnection();
-                sqlCon.ConnectionString = sqlText;
+                sqlCon.ConnectionString = connectionString;
                 sqlCon.Open();
                 SqlCeCommand sqlCmd = sqlCon.CreateCommand();
 
@@ -125,10 +125,10 @@ namespace ZalvoDor.App_Code
        
         internal static DataTable GetAllData()
         {
-            string sqlText;
-            sqlText = ConfigurationManager.ConnectionStrings["con"].ToString();
+            string connectionString;
+            connectionString = ConfigurationManager.ConnectionStrings["con"].ToString();
             SqlCeConnection sqlCon = new SqlCeConnection();
-            sqlCon.ConnectionString = sqlText;
+            sqlCon.ConnectionString = connectionString;
             sqlCon.Open();
             SqlCeCommand sqlCmd = sqlCon.CreateCommand();
             // The subtotal per order is SUM(UnitPrice * Quantity). Tax is TaxRate% of that
@@ -164,10 +164,10 @@ namespace ZalvoDor.App_Code
                     InventoryProducts.UpdateStock(productid, Convert.ToDecimal(InventoryProducts.GetStock(productid)) + Convert.ToDecimal(line["Quantity"]));
                 }
             }
-            string sqlText;
-            sqlText = ConfigurationManager.ConnectionStrings["con"].ToString();
+            string connectionString;
+            connectionString = ConfigurationManager.ConnectionStrings["con"].ToString();
             SqlCeConnection sqlCon = new SqlCeConnection();
-            sqlCon.ConnectionString = sqlText;
+            sqlCon.ConnectionString = connectionString;
             sqlCon.Open();
             SqlCeCommand sqlCmd = sqlCon.CreateCommand();
             // The same 1977-03-03 value decides the branch here. The first branch leaves
