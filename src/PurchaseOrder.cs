@@ -254,16 +254,12 @@ namespace ZalvoDor.App_Code
 
             //create UPDATE SQL Command to update record
 
-            String UpdateSql;
             // Uses the same sentinel date as SaveNewOrder. The not-received branch leaves
             // OrderStatus and RecieveDate as they are. Only the received branch sets OrderStatus
             // to 'Received'.
             if (ReceiveDate == new DateTime(1977, 03, 03))
             {
-                UpdateSql = "UPDATE  PurchaseOrder SET VendorID = @VendorId, IssueDate = @IssueDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid where OrderNumber=@OrderNumber";
-
-                // assign update SQL Command to command object
-                cmd.CommandText = UpdateSql;
+                cmd.CommandText = "UPDATE  PurchaseOrder SET VendorID = @VendorId, IssueDate = @IssueDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid where OrderNumber=@OrderNumber";
 
                 //add paramter to SQl Command to Substitude VendorID column
                 cmd.Parameters.Add("@VendorId", SqlDbType.Int).Value = vendorid;
@@ -298,7 +294,7 @@ namespace ZalvoDor.App_Code
             }
             else
             {
-                UpdateSql = "UPDATE  PurchaseOrder SET VendorID = @VendorId, IssueDate = @IssueDate,RecieveDate=@ReceiveDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid,OrderStatus='Received' where OrderNumber=@OrderNumber";
+                cmd.CommandText = "UPDATE  PurchaseOrder SET VendorID = @VendorId, IssueDate = @IssueDate,RecieveDate=@ReceiveDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid,OrderStatus='Received' where OrderNumber=@OrderNumber";
 
                 //add paramter to SQl Command to Substitude VendorID column
                 cmd.Parameters.Add("@VendorId", SqlDbType.Int).Value = vendorid;
@@ -333,10 +329,6 @@ namespace ZalvoDor.App_Code
 
                 // add paramter to SQl Command to select the order
                 cmd.Parameters.Add("@OrderNumber", SqlDbType.NVarChar).Value = EditOrderNumber ?? String.Empty;
-
-
-                //assign Command Text to update SQl Command
-                cmd.CommandText = UpdateSql;
             }
 
             //execute NonQuery for update command

@@ -175,8 +175,7 @@ namespace ZalvoDor.App_Code
             // OrderStatus to 'Received'.
             if (ReceiveDate == new DateTime(1977, 3, 3))
             {
-                string userQuery1 = "UPDATE  SaleOrder SET SalerID = @SalerId, IssueDate = @IssueDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid, Freight=@Freight where OrderNumber=@OrderNumber";
-                sqlCmd.CommandText = userQuery1;
+                sqlCmd.CommandText = "UPDATE  SaleOrder SET SalerID = @SalerId, IssueDate = @IssueDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid, Freight=@Freight where OrderNumber=@OrderNumber";
                 sqlCmd.Parameters.Add("@SalerId", SqlDbType.Int).Value = salerid;
                 sqlCmd.Parameters.Add("@IssueDate", SqlDbType.DateTime).Value = IssueDate;
                 sqlCmd.Parameters.Add("@ExpectedDate", SqlDbType.DateTime).Value = ExpectRecieveDate;
@@ -192,8 +191,7 @@ namespace ZalvoDor.App_Code
             }
             else
             {
-                string userQuery1 = "UPDATE  SaleOrder SET SalerID = @SalerId, IssueDate = @IssueDate,RecieveDate=@ReceiveDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid, Freight=@Freight,OrderStatus='Received' where OrderNumber=@OrderNumber";
-                sqlCmd.CommandText = userQuery1;
+                sqlCmd.CommandText = "UPDATE  SaleOrder SET SalerID = @SalerId, IssueDate = @IssueDate,RecieveDate=@ReceiveDate, ExpectedRecieveDate = @ExpectedDate, BillingAddress = @BillingAddress, ShippingAddress = @ShippingAddress, PaymentMethod = @PaymentMethod, TaxName = @TaxName, TaxRate = @TaxRate, AmountPaid = @AmountPaid, Freight=@Freight,OrderStatus='Received' where OrderNumber=@OrderNumber";
                 sqlCmd.Parameters.Add("@SalerId", SqlDbType.Int).Value = salerid;
                 sqlCmd.Parameters.Add("@IssueDate", SqlDbType.DateTime).Value = IssueDate;
                 sqlCmd.Parameters.Add("@ReceiveDate", SqlDbType.DateTime).Value = ReceiveDate;
